@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using System.IO;
-using CUserdataParser;
 using Microsoft.Win32;
 
 namespace GConvert

@@ -1,0 +1,2 @@
+// Windows Forms under Mono wants one thread.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
