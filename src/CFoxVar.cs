@@ -124,10 +124,8 @@ namespace GConvert
                 if (sa[i].Trim().Length == 0) continue;
                 try
                 {
-                    // The offset is taken from the trimmed piece but applied to the untrimmed one,
-                    // so leading spaces shift the split. With no '=', IndexOf gives -1 and
-                    // Substring throws, which is rethrown below.
-                    iOffset = sa[i].Trim().IndexOf('=');
+                    // With no '=', IndexOf gives -1 and Substring throws, which is rethrown below.
+                    iOffset = sa[i].IndexOf('=');
                     anvp[j].Name = sa[i].Substring(0, iOffset);
                     // The value keeps everything after the first '=', so "a=b=c" gives name "a"
                     // and value "b=c".

@@ -186,6 +186,7 @@ namespace GConvert
 			// lbFiles
 			// 
 			this.lbFiles.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.lbFiles.DisplayMember = "Name";
 			this.lbFiles.IntegralHeight = false;
 			this.lbFiles.Location = new System.Drawing.Point(203, 32);
 			this.lbFiles.MultiColumn = true;
@@ -334,6 +335,7 @@ namespace GConvert
 				return;
 			}
 			lbFiles.Items.Clear();
+			treeView1.Nodes.Clear();
 			// Scan directory
 			DirectoryInfo di = new DirectoryInfo(txtBaseDir.Text);
 			AddFilesToList(di, null);
@@ -534,7 +536,7 @@ namespace GConvert
 								fNewHeight = frmFontConvert.Height23;
 								nNewFont = frmFontConvert.Font23;
 							} 
-							else if(fCurrentHeight > 1.1 && fCurrentHeight < 1.10002) 
+							else if(fCurrentHeight > 1.09999 && fCurrentHeight < 1.10001) 
 							{
 								// Status1 1.10
 								xs *= frmFontConvert.Scale00X;
@@ -554,7 +556,7 @@ namespace GConvert
 								fNewHeight = frmFontConvert.Height01;
 								nNewFont = frmFontConvert.Font01;
 							}
-							else if(fCurrentHeight > 0.89999 && fCurrentHeight < 0.9) 
+							else if(fCurrentHeight > 0.89999 && fCurrentHeight < 0.90001) 
 							{
 								// Terse1 0.9
 								xs *= frmFontConvert.Scale02X;
@@ -574,7 +576,7 @@ namespace GConvert
 								fNewHeight = frmFontConvert.Height03;
 								nNewFont = frmFontConvert.Font03;
 							} 
-							else if(fCurrentHeight > 1.39998 && fCurrentHeight < 1.4) 
+							else if(fCurrentHeight > 1.39999 && fCurrentHeight < 1.40001) 
 							{ 
 								// Status2 
 								xs *= frmFontConvert.Scale21X;
@@ -651,16 +653,19 @@ namespace GConvert
 							{
 								dsConvert.PathConvertRow row = (dsConvert.PathConvertRow)rowView.Row;
 								int index;
-								// The loop repeats the replacement until the old text no longer
-								// occurs. If row.New contains row.Old, this never terminates. As
-								// in the path lookup, a match at index 0 is ignored.
+								int nSearchFrom = 0;
+								// The loop replaces each occurrence of the old text once, searching
+								// on from after the text just written, so a New that holds Old is
+								// not replaced again. As in the path lookup, a match at index 0 is
+								// ignored.
 								do 
 								{
 									// Look for some path names and replace
-									index = s2.IndexOf(row.Old);
+									index = s2.IndexOf(row.Old, nSearchFrom);
 									if(index > 0) 
 									{
 										s2 = s2.Substring(0, index) + row.New + s2.Substring(index+row.Old.Length);
+										nSearchFrom = index + row.New.Length;
 										// After a path is replaced, ".fdf" is appended unless the
 										// path already ends with it (group 3). The match starts at
 										// the replacement point, so only the path just rewritten
@@ -796,7 +801,7 @@ namespace GConvert
 		private void btnConvertAll_Click(object sender, System.EventArgs e)
 		{
 			/* 
-			 * Copy global dataset, converting path seperators from / to \
+			 * Copy global dataset, converting path seperators from / to the system's own
 			 */
 			dsConvertFileLoc = new dsConvert();
 			foreach(DataRow r1 in dsConvert1.PathConvert.Rows) 
@@ -804,13 +809,12 @@ namespace GConvert
 				dsConvert.PathConvertRow r2 = (dsConvert.PathConvertRow)r1;
 				string s1 = r2.Old;
 				string s2 = r2.New;
-				s1 = s1.Replace('/', '\\');
-				s2 = s2.Replace('/', '\\');
-				// The Order column is not copied, so the sorted view in ConvertFile sees these
-				// rows with a default order.
+				s1 = s1.Replace('/', Path.DirectorySeparatorChar);
+				s2 = s2.Replace('/', Path.DirectorySeparatorChar);
 				dsConvert.PathConvertRow row = dsConvertFileLoc.PathConvert.NewPathConvertRow();
 				row.Old = s1;
 				row.New = s2;
+				row.Order = r2.Order;
 				dsConvertFileLoc.PathConvert.Rows.Add(row);
 			}
 			foreach(TreeNode root1 in treeView1.Nodes) 
@@ -865,9 +869,8 @@ namespace GConvert
 		{
 			/* Write configuration to disk */
 			dsConvert1.WriteXml(Directory.GetCurrentDirectory() + @"\PathConvert1745.xml", XmlWriteMode.IgnoreSchema);
-			// The base path is saved only if the registry key already exists. This method never
-			// creates the key.
-			RegistryKey rk = Registry.CurrentUser.OpenSubKey(@"SOLRONOR\DCS\GConvert", true);
+			// The base path is saved under this key, which is created when missing.
+			RegistryKey rk = Registry.CurrentUser.CreateSubKey(@"SOLRONOR\DCS\GConvert");
 			if(rk == null)
 				return;
 			rk.SetValue("BasePath", txtBaseDir.Text);
