@@ -42,8 +42,8 @@ namespace GConvert
                 do
                 {
                     // Searching from index 5 skips the "FOX_VAR" that opens the current group, so
-                    // each cut falls at the start of the next group.
-                    iLocation = sTemp.IndexOf("FOX_VAR", 5);
+                    // each cut falls at the start of the next group. Shorter text is one group.
+                    iLocation = sTemp.IndexOf("FOX_VAR", Math.Min(5, sTemp.Length));
                     if (iLocation > 0)
                     {
                         alTemp.Add(sTemp.Substring(0, iLocation));

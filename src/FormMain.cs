@@ -438,7 +438,16 @@ namespace GConvert
 			StreamWriter swLog = new StreamWriter(m_LogFile, true);
 			swLog.WriteLine(DateTime.Now.ToString("d-MMM-y hh:mm:ss") + " - Creating file \"" + fiOut.FullName + "\" from \"" + fi.FullName + "\"");
 
-			StreamReader sr = new StreamReader(fi.FullName);
+			StreamReader sr;
+			try 
+			{
+				sr = new StreamReader(fi.FullName);
+			} 
+			catch 
+			{
+				swLog.Close();
+				throw;
+			}
 			StreamWriter sw;
 			try 
 			{
@@ -447,9 +456,18 @@ namespace GConvert
 			catch 
 			{
 				// A first failure to open the output is taken to mean its folder is missing. Any
-				// other failure throws again here.
-				Directory.CreateDirectory(fiOut.DirectoryName);
-				sw = new StreamWriter(fiOut.FullName, false);
+				// other failure throws again here, after the input and the log are closed.
+				try 
+				{
+					Directory.CreateDirectory(fiOut.DirectoryName);
+					sw = new StreamWriter(fiOut.FullName, false);
+				} 
+				catch 
+				{
+					sr.Close();
+					swLog.Close();
+					throw;
+				}
 			}
 
 			try 
@@ -874,6 +892,7 @@ namespace GConvert
 			if(rk == null)
 				return;
 			rk.SetValue("BasePath", txtBaseDir.Text);
+			rk.Close();
 		}
 
 		public void LoadAll()
@@ -896,6 +915,7 @@ namespace GConvert
 			// This overrides the default base directory set by the designer. If the key exists but
 			// has no BasePath value, the text is set from a null.
 			txtBaseDir.Text = (string)rk.GetValue("BasePath");
+			rk.Close();
 		}
 	}
 }

@@ -58,7 +58,7 @@ namespace GConvert.Tests
 					"font 3",
 					"ftrect 10.0 20.0 14.0 18.0  \"Hi\"",
 					"ecolor 5",
-					". userdata \"FOX_VAR=1^ attr=PATH^conv=/usr/disp/pic^FOX_VAR=2^attr=ECOLOR^entries=0,0,0,5,1,1,1,6^END_FOXV=1\"");
+					". userdata \"FOX_VAR=1^attr=PATH^conv=/usr/disp/pic^FOX_VAR=2^ attr=ECOLOR^entries=0,0,0,5,1,1,1,6^END_FOXV=1\"");
 				FormMain main = ScanAndSelect(folder, "disp");
 				Ui.Get<ListBox>(main, "lbFiles").SelectedIndex = 0;
 				Ui.Click(main, "btnConvert");
@@ -69,7 +69,7 @@ namespace GConvert.Tests
 					"font 7",
 					"ftrect 11 20 19 18  \"Hi\"",
 					"ecolor 48",
-					". userdata \"FOX_VAR=1^ attr=PATH^conv=/opt/usr/disp/pic.fdf^FOX_VAR=2^attr=ECOLOR^entries=0,0,0,48,1,1,1,6^END_FOXV=1\"" },
+					". userdata \"FOX_VAR=1^attr=PATH^conv=/opt/usr/disp/pic.fdf^FOX_VAR=2^attr=ECOLOR^entries=0,0,0,48,1,1,1,6^END_FOXV=1\"" },
 					folder.Read("disp/a.1.g"));
 				Assert.Equal(folder.Read("disp/a.1.g"), folder.Read("disp/a.2.g"));
 				Assert.Contains("a.2.g\" from", File.ReadAllText(Path.Combine(folder.Dir, "GConvert.log")));

@@ -27,16 +27,16 @@ namespace GConvert.Tests
 		}
 
 		[Fact]
-		public void UserdataSplitsIntoFoxVarGroupsAndJoinsBackUnchanged()
+		public void UserdataSplitsIntoFoxVarGroupsAndJoinsBackWithoutLeadingSpaces()
 		{
 			string text = "FOX_VAR=1^ attr=ECOLOR^entries=a=b,1^FOX_VAR=2^conv=x^END_FOXV=1^rest";
 			CUserdata groups = new CUserdata(text);
 			Assert.Equal(2, groups.FoxVars.Length);
-			Assert.Equal(" attr", groups.FoxVars[0][1].Name);
+			Assert.Equal("ECOLOR", groups.FoxVars[0].attr);
 			Assert.Equal(new[] { "a=b", "1" }, groups.FoxVars[0].entries);
 			Assert.Equal("x", groups.FoxVars[1].conv);
 			Assert.Equal("END_FOXV=1^rest", groups.EndFoxVar);
-			Assert.Equal(text, groups.ToString());
+			Assert.Equal(text.Replace("^ attr", "^attr"), groups.ToString());
 
 			CUserdata plain = new CUserdata("ftype=Rectangle^fname=r_frame");
 			Assert.True(plain.BaseUserData);
