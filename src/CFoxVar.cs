@@ -126,11 +126,12 @@ namespace GConvert
                 {
                     // Leading spaces are dropped, so " attr=X" gives the name "attr". With no '=',
                     // IndexOf gives -1 and Substring throws, which is rethrown below.
-                    iOffset = sa[i].TrimStart().IndexOf('=');
-                    anvp[j].Name = sa[i].TrimStart().Substring(0, iOffset);
+                    sa[i] = sa[i].TrimStart();
+                    iOffset = sa[i].IndexOf('=');
+                    anvp[j].Name = sa[i].Substring(0, iOffset);
                     // The value keeps everything after the first '=', so "a=b=c" gives name "a"
                     // and value "b=c".
-                    anvp[j].Value = sa[i].TrimStart().Substring(iOffset + 1);
+                    anvp[j].Value = sa[i].Substring(iOffset + 1);
                 }
                 catch (Exception e)
                 {
