@@ -127,9 +127,9 @@ public class FormColorConvert : Form {
                 this.pnlaEOld[id].Location = new System.Drawing.Point(2, 16);
                 this.pnlaFOld[id].Location = new System.Drawing.Point(2, 16);
                 this.pnlaTOld[id].Location = new System.Drawing.Point(2, 16);
-                this.pnlaEOld[id].Name = "panlOld" + Convert.ToString(id);
-                this.pnlaFOld[id].Name = "panlOld" + Convert.ToString(id);
-                this.pnlaTOld[id].Name = "panlOld" + Convert.ToString(id);
+                this.pnlaEOld[id].Name = "pnlOld" + Convert.ToString(id);
+                this.pnlaFOld[id].Name = "pnlOld" + Convert.ToString(id);
+                this.pnlaTOld[id].Name = "pnlOld" + Convert.ToString(id);
                 this.pnlaEOld[id].Size = new System.Drawing.Size(22, 24);
                 this.pnlaFOld[id].Size = new System.Drawing.Size(22, 24);
                 this.pnlaTOld[id].Size = new System.Drawing.Size(22, 24);

@@ -338,10 +338,10 @@ namespace GConvert
 			treeView1.Nodes.Clear();
 			// Scan directory
 			DirectoryInfo di = new DirectoryInfo(txtBaseDir.Text);
-			AddFilesToList(di, null);
+			AddDirectoriesToTree(di, null);
 		}
 
-		void AddFilesToList(DirectoryInfo dir, TreeNode treeNode) 
+		void AddDirectoriesToTree(DirectoryInfo dir, TreeNode treeNode) 
 		{
 			TreeNode subTree;
 
@@ -354,7 +354,7 @@ namespace GConvert
 					treeView1.Nodes.Add(subTree);
 				else
 					treeNode.Nodes.Add(subTree);
-				AddFilesToList(subdir, subTree);
+				AddDirectoriesToTree(subdir, subTree);
 			}
 		}
 
@@ -423,7 +423,7 @@ namespace GConvert
 			}
 			else 
 			{
-				// nFileCOunt is incremented to find an unused filename
+				// nFileCopyCount is incremented to find an unused filename
 				do 
 				{
 					string strFileOut = fi.DirectoryName + @"\" + fi.Name.Substring(0, fi.Name.Length-fi.Extension.Length) + "." + nFileCopyCount.ToString() + fi.Extension;
