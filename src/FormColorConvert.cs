@@ -138,9 +138,9 @@ public class FormColorConvert : Form {
                 this.pnlaTOld[id].TabIndex = 2;
                 // The Tag holds the cell index, which the click and text handlers cast back to int
                 // to find the matching array slot.
-                this.pnlaEOld[id].Tag = (object)id;
-                this.pnlaFOld[id].Tag = (object)id;
-                this.pnlaTOld[id].Tag = (object)id;
+                this.pnlaEOld[id].Tag = id;
+                this.pnlaFOld[id].Tag = id;
+                this.pnlaTOld[id].Tag = id;
 
                 this.pnlaEOld[id].BackColor = this.frmGColors.ColorFromG(id);
                 this.pnlaFOld[id].BackColor = this.frmGColors.ColorFromG(id);
@@ -184,7 +184,7 @@ public class FormColorConvert : Form {
                 this.pnlaENew[id].Name = "pnlNew" + Convert.ToString(id);
                 this.pnlaENew[id].Size = new System.Drawing.Size(22, 24);
                 this.pnlaENew[id].TabIndex = 6;
-                this.pnlaENew[id].Tag = (object)(id);
+                this.pnlaENew[id].Tag = id;
                 this.pnlaENew[id].Click += new System.EventHandler(this.pnlNew_Click);
                 // 
                 // pnlNew[id]
@@ -193,7 +193,7 @@ public class FormColorConvert : Form {
                 this.pnlaFNew[id].Name = "pnlNew" + Convert.ToString(id);
                 this.pnlaFNew[id].Size = new System.Drawing.Size(22, 24);
                 this.pnlaFNew[id].TabIndex = 6;
-                this.pnlaFNew[id].Tag = (object)(id);
+                this.pnlaFNew[id].Tag = id;
                 this.pnlaFNew[id].Click += new System.EventHandler(this.pnlNew_Click);
                 // 
                 // pnlNew[id]
@@ -202,7 +202,7 @@ public class FormColorConvert : Form {
                 this.pnlaTNew[id].Name = "pnlNew" + Convert.ToString(id);
                 this.pnlaTNew[id].Size = new System.Drawing.Size(22, 24);
                 this.pnlaTNew[id].TabIndex = 6;
-                this.pnlaTNew[id].Tag = (object)(id);
+                this.pnlaTNew[id].Tag = id;
                 this.pnlaTNew[id].Click += new System.EventHandler(this.pnlNew_Click);
                 //
                 // txtENew[id]
@@ -212,7 +212,7 @@ public class FormColorConvert : Form {
                 this.txtaENew[id].Size = new System.Drawing.Size(28, 20);
                 this.txtaENew[id].TabIndex = 7;
                 this.txtaENew[id].TextChanged += new System.EventHandler(this.txtColour_TextChanged);
-                this.txtaENew[id].Tag = (object)id;
+                this.txtaENew[id].Tag = id;
                 // 
                 // txtNew[id]
                 // 
@@ -221,7 +221,7 @@ public class FormColorConvert : Form {
                 this.txtaFNew[id].Size = new System.Drawing.Size(28, 20);
                 this.txtaFNew[id].TabIndex = 7;
                 this.txtaFNew[id].TextChanged += new System.EventHandler(this.txtColour_TextChanged);
-                this.txtaFNew[id].Tag = (object)id;
+                this.txtaFNew[id].Tag = id;
                 // 
                 // txtNew[id]
                 // 
@@ -230,7 +230,7 @@ public class FormColorConvert : Form {
                 this.txtaTNew[id].Size = new System.Drawing.Size(28, 20);
                 this.txtaTNew[id].TabIndex = 7;
                 this.txtaTNew[id].TextChanged += new System.EventHandler(this.txtColour_TextChanged);
-                this.txtaTNew[id].Tag = (object)id;
+                this.txtaTNew[id].Tag = id;
             }
         }
 

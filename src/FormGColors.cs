@@ -44,7 +44,7 @@ namespace GConvert
 					this.pnlaColor[id].Location = new System.Drawing.Point(8 + 36 * y, 8 + 36 * x);
 					this.pnlaColor[id].Name = "pnlColor" + Convert.ToString(id);
 					this.pnlaColor[id].Size = new System.Drawing.Size(32, 32);
-					this.pnlaColor[id].Tag = (object)id;
+					this.pnlaColor[id].Tag = id;
 					this.pnlaColor[id].Click += new System.EventHandler(this.pnlColor_Click);
 					this.Controls.Add(this.pnlaColor[id]);
 				}

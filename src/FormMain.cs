@@ -812,7 +812,7 @@ namespace GConvert
 			FileInfo [] files = di.GetFiles(@"*.g");
 			lbFiles.Items.Clear();
 			foreach(FileInfo fi1 in files)
-				lbFiles.Items.Add((object)fi1);
+				lbFiles.Items.Add(fi1);
 		
 		}
 
