@@ -105,13 +105,12 @@ namespace GConvert
         /// </summary>
         public static NameValuePair[] disassemble(string userdata) //generalized disassembler for all systems, and for all usages.
         {
-            string theUserData = userdata;
             string[] sa;
             int iPairs, i;
             NameValuePair[] anvp;
-            int j, k, iOffset;
+            int j, iOffset;
 
-            sa = theUserData.Split('^');
+            sa = userdata.Split('^');
             iPairs = sa.Length;
             // Counts only non-blank pieces so the array has no empty slots; the second loop must
             // skip exactly the same pieces.

@@ -394,7 +394,6 @@ public class FormColorConvert : Form {
         /// </summary>
         private void LoadFromDataSource() {
             int i;
-            dsConvert.ColourConvertRow drDest;
 
             for (i=0; i < 64; i++) {
                 this.NewEColor[i] = i;
@@ -402,9 +401,7 @@ public class FormColorConvert : Form {
                 this.NewTColor[i] = i;
             }
 
-            foreach (dsConvert.ColourConvertRow dr in frmMain.dsConvert1.ColourConvert.Rows) {
-                drDest = dr;
-
+            foreach (dsConvert.ColourConvertRow drDest in frmMain.dsConvert1.ColourConvert.Rows) {
                  if((drDest.Old < 0) || (drDest.Old > 63))
                  {
                      continue;

@@ -628,16 +628,14 @@ namespace GConvert
 							if(fLastHeight != fNewHeight) 
 							{
 								// Insert a "height" command in the file before this ftrect command
-								string strHeight = mh.Groups[1].Value + "height " + fNewHeight.ToString("0.######");
-								sw.WriteLine(strHeight);
+								sw.WriteLine(mh.Groups[1].Value + "height " + fNewHeight.ToString("0.######"));
 								nOutLines++;
 								fLastHeight = fNewHeight;
 							}
 							if(nLastFont != nNewFont) 
 							{
 								// Insert a "font" command in the file before this ftrect command
-								string strFont = mh.Groups[1].Value + "font " + nNewFont.ToString();
-								sw.WriteLine(strFont);
+								sw.WriteLine(mh.Groups[1].Value + "font " + nNewFont.ToString());
 								nOutLines++;
 								nLastFont = nNewFont;
 							}
@@ -797,13 +795,11 @@ namespace GConvert
 				return;
 			}
 
-			TreeNode tn;
 			DirectoryInfo di;
 			try 
 			{
-				tn = e.Node;
 				// Nodes whose Tag is not a DirectoryInfo are skipped.
-				di = (DirectoryInfo)tn.Tag;
+				di = (DirectoryInfo)e.Node.Tag;
 			}
 			catch 
 			{
@@ -825,13 +821,9 @@ namespace GConvert
 			foreach(DataRow r1 in dsConvert1.PathConvert.Rows) 
 			{
 				dsConvert.PathConvertRow r2 = (dsConvert.PathConvertRow)r1;
-				string s1 = r2.Old;
-				string s2 = r2.New;
-				s1 = s1.Replace('/', Path.DirectorySeparatorChar);
-				s2 = s2.Replace('/', Path.DirectorySeparatorChar);
 				dsConvert.PathConvertRow row = dsConvertFileLoc.PathConvert.NewPathConvertRow();
-				row.Old = s1;
-				row.New = s2;
+				row.Old = r2.Old.Replace('/', Path.DirectorySeparatorChar);
+				row.New = r2.New.Replace('/', Path.DirectorySeparatorChar);
 				row.Order = r2.Order;
 				dsConvertFileLoc.PathConvert.Rows.Add(row);
 			}
