@@ -440,10 +440,8 @@ public class FormColorConvert : Form {
 
          // Rows whose Old is out of range, or whose Param is not one of the three names, are left
          // untouched.
-         foreach(DataRow dr in frmMain.dsConvert1.ColourConvert.Rows)
+         foreach(dsConvert.ColourConvertRow drDest in frmMain.dsConvert1.ColourConvert.Rows)
          {
-            
-            dsConvert.ColourConvertRow drDest = (dsConvert.ColourConvertRow)dr;
              if((drDest.Old < 0) || (drDest.Old > 63))
              {
                  continue;

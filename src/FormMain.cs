@@ -818,9 +818,8 @@ namespace GConvert
 			 * Copy global dataset, converting path seperators from / to the system's own
 			 */
 			dsConvertFileLoc = new dsConvert();
-			foreach(DataRow r1 in dsConvert1.PathConvert.Rows) 
+			foreach(dsConvert.PathConvertRow r2 in dsConvert1.PathConvert.Rows) 
 			{
-				dsConvert.PathConvertRow r2 = (dsConvert.PathConvertRow)r1;
 				dsConvert.PathConvertRow row = dsConvertFileLoc.PathConvert.NewPathConvertRow();
 				row.Old = r2.Old.Replace('/', Path.DirectorySeparatorChar);
 				row.New = r2.New.Replace('/', Path.DirectorySeparatorChar);
